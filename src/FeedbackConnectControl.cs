@@ -23,11 +23,11 @@ public class FeedbackConnectControl : MonoBehaviour
     {
         var sprite = GetComponent<UI2DSprite>();
         RopeConnectableObject ropeSprite = activeObject.GetComponent<RopeConnectableObject>();
+        // Set for each part shown, so a belt shown after a rope keeps the reach limit in Update.
+        _IsRopeConnection = false;
         if(ropeSprite)
         {
             sprite.sprite2D = ropeSprite.IsConnected ? RopeDisconnectSprite : RopeConnectSprite;
-            // This flag is never reset to false here, so once a rope part is shown, later belts
-            // also skip the reach limit in Update.
             _IsRopeConnection = true;
         }
         BeltConnectableObject beltSprite = activeObject.GetComponent<BeltConnectableObject>();
