@@ -81,8 +81,8 @@ namespace UnityEngine
             foreach (var c in Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && (layerMask & 1 << c.gameObject.layer) != 0))
             {
                 float near = 0, far = distance;
-                if (Slab(origin.x, dir.x, c.bounds.min.x, c.bounds.max.x, ref near, ref far)
-                    && Slab(origin.y, dir.y, c.bounds.min.y, c.bounds.max.y, ref near, ref far))
+                Bounds b = c.bounds;
+                if (Slab(origin.x, dir.x, b.min.x, b.max.x, ref near, ref far) && Slab(origin.y, dir.y, b.min.y, b.max.y, ref near, ref far))
                 {
                     hit.transform = c.transform;
                     distance = near;
