@@ -39,7 +39,8 @@ public class FeedbackConnectControl : MonoBehaviour
 
     public void OnPress( bool isPressed ) 
     {
-        if ( _feedbackControl.ActiveObject == null )
+        // A release with no link drag under way (as Deactivate sends) does nothing.
+        if ( _feedbackControl.ActiveObject == null || (!isPressed && !_isConnecting) )
         {
             return;
         }

@@ -133,6 +133,7 @@ public class FeedbackControl : UIDragDropItem
         ControlMove.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         ControlRotate.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         ControlTurn.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+        ControlConnect.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         ForbiddenPosition(false);
 
         ActiveObject = null;
@@ -205,9 +206,10 @@ public class FeedbackControl : UIDragDropItem
     {
         if (GameManager.IsEditorMode)
         {
-            // Editor deletion destroys the part at once; Disable runs afterward with ActiveObject
-            // still set.
+            // Editor deletion destroys the part at once; its forbidden flag goes with it, so
+            // Disable is not refused.
             DestroyImmediate( ActiveObject.gameObject );
+            ForbiddenPosition(false);
             Disable( );
         }
         else

@@ -42,14 +42,14 @@ public class ToolBoxItem : UIDragDropItem {
         {
             return;
         }
-        // Decremented before the enabled and touch checks, so the count drops even when those
-        // return early.
-        ItemsCount--;
         // The editor drags a copy and keeps the entry; play mode drags the entry itself.
         cloneOnDrag = GameManager.IsEditorMode;
 
         if (!enabled || mTouchID != int.MinValue)
             return;
+        // Decremented after the enabled and touch checks, so a drag that does not start leaves
+        // the count alone.
+        ItemsCount--;
 
         this.TipsController.OnDragStart();
 

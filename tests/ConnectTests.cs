@@ -27,6 +27,17 @@ public class ConnectTests : SceneTests
         Assert.Equal(Part(0).gameObject, Part(1).ConnectedObject);
         Assert.Equal(Color.white, Part(0).GetComponent<SpriteRenderer>().color);
         Assert.Equal("RopeDisconnect", Art.name);
+        Run("hover none", "send FeedbackControl Disable");
+        Assert.Equal(Part(0).gameObject, Part(1).ConnectedObject);
+    }
+
+    [Fact]
+    public void DeselectDuringALinkDragEndsIt()
+    {
+        Run("send ControlConnect OnPress true", "mouse 400 300", "send FeedbackControl Disable", "mouse 420 300");
+
+        Assert.False(Anchor);
+        Assert.Null(Part(0).ConnectedObject);
     }
 
     [Fact]

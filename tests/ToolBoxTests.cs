@@ -75,10 +75,13 @@ public class ToolBoxTests : SceneTests
         Assert.False(Ring.IsActive);
 
         Run("editor on");
+        Place("PartItem", 480, 300);
         Place("RopeItem", 480, 300);
+        Assert.True(Ring.IsForbiddenPosition);
         Run("send FeedbackControl Delete");
-        Assert.Equal(0, PartCount);
+        Assert.Equal(1, PartCount);
         Assert.True(Entry("SlotRope").gameObject.activeSelf);
+        Assert.False(Ring.IsActive || Ring.IsForbiddenPosition);
     }
 
     [Fact]
