@@ -59,43 +59,42 @@ public class FeedbackControl : UIDragDropItem
     private void SetControlPosition(ref float ang, float controlsCount,GameObject control)
     {
         if( control.activeInHierarchy ) {
-            Vector3  _center = Vector3.zero;
-            Vector3 _offset;
-            _offset.x = _center.x + Radius * Mathf.Sin(ang * Mathf.Deg2Rad);
-            _offset.y = _center.y + Radius * Mathf.Cos(ang * Mathf.Deg2Rad);
-            _offset.z = 0;
-            control.transform.localPosition = _offset;
+            Vector3 offset;
+            offset.x = Radius * Mathf.Sin(ang * Mathf.Deg2Rad);
+            offset.y = Radius * Mathf.Cos(ang * Mathf.Deg2Rad);
+            offset.z = 0;
+            control.transform.localPosition = offset;
             ang += 360.0f / controlsCount;
         }
     }
 
-    public void SetActiveGameObject( BaseObject gameObject )
+    public void SetActiveGameObject( BaseObject activeObject )
     {
         if (TopPanel.IsExpanded)
         {
             // Any() is true when some toolbox item is still shown; the panel collapses only when
             // every item has already been placed.
-            bool allInHidedState = TopPanel.GetComponentsInChildren<ToolBoxItem>().Any(t => t.gameObject.activeSelf);
-            if (!allInHidedState)
+            bool anyItemShown = TopPanel.GetComponentsInChildren<ToolBoxItem>().Any(t => t.gameObject.activeSelf);
+            if (!anyItemShown)
             {
                TopPanel.Collapse();
             }  
         }
 
-        ActiveObject = gameObject;
+        ActiveObject = activeObject;
         float startAng = -45;
         // Four slots 90 degrees apart starting at -45, so up to four controls sit on the
         // diagonals.
         int controlCount = 4;
         ControlDelete.SetActive( GameManager.IsEditorMode );
-        ControlConnect.SetActive( gameObject.IsConnectable );
-        ControlRotate.SetActive( gameObject.IsRotatable );
-        ControlTurn.SetActive( gameObject.IsTurnable );
+        ControlConnect.SetActive( activeObject.IsConnectable );
+        ControlRotate.SetActive( activeObject.IsRotatable );
+        ControlTurn.SetActive( activeObject.IsTurnable );
         ControlEditorCart.SetActive( GameManager.IsEditorMode );
 
-        if (gameObject.IsConnectable)
+        if (activeObject.IsConnectable)
         {
-            ControlConnect.GetComponent<FeedbackConnectControl>().InitSprites(gameObject);
+            ControlConnect.GetComponent<FeedbackConnectControl>().InitSprites(activeObject);
         }
 
         // The order of these calls sets which diagonal each visible control takes.
