@@ -22,18 +22,18 @@ public class FeedbackConnectControl : MonoBehaviour
     public void InitSprites(BaseObject activeObject)
     {
         var sprite = GetComponent<UI2DSprite>();
-        RopeConnectableObject ropeSprite = activeObject.GetComponent<RopeConnectableObject>();
+        RopeConnectableObject rope = activeObject.GetComponent<RopeConnectableObject>();
         // Set for each part shown, so a belt shown after a rope keeps the reach limit in Update.
         _IsRopeConnection = false;
-        if(ropeSprite)
+        if(rope)
         {
-            sprite.sprite2D = ropeSprite.IsConnected ? RopeDisconnectSprite : RopeConnectSprite;
+            sprite.sprite2D = rope.IsConnected ? RopeDisconnectSprite : RopeConnectSprite;
             _IsRopeConnection = true;
         }
-        BeltConnectableObject beltSprite = activeObject.GetComponent<BeltConnectableObject>();
-        if (beltSprite)
+        BeltConnectableObject belt = activeObject.GetComponent<BeltConnectableObject>();
+        if (belt)
         {
-            sprite.sprite2D = beltSprite.IsConnected ? BeltDisconnectSprite : BeltConnectSprite;
+            sprite.sprite2D = belt.IsConnected ? BeltDisconnectSprite : BeltConnectSprite;
         }
     }
 
@@ -108,9 +108,6 @@ public class FeedbackConnectControl : MonoBehaviour
         // unlinked below.
         if( UICamera.hoveredObject != null ) 
         {    
-            Vector3 activeObjectPosition = _gameCamera.ScreenToWorldPoint(Input.mousePosition);
-            activeObjectPosition = new Vector3(activeObjectPosition.x, activeObjectPosition.y, 0);
-            float camAngle = Vector3.Distance(activeObjectPosition, _feedbackControl.ActiveObject.transform.position);
             var connectableObj = UICamera.hoveredObject.GetComponent<IConnectableObject>();
             if( connectableObj != null )
             {
@@ -151,10 +148,10 @@ public class FeedbackConnectControl : MonoBehaviour
             Vector3 pos = _gameCamera.ScreenToWorldPoint(Input.mousePosition);
 
             pos = new Vector3(pos.x, pos.y, 0);
-            var camAngle = Vector3.Distance(pos, _feedbackControl.ActiveObject.transform.position);
+            var distance = Vector3.Distance(pos, _feedbackControl.ActiveObject.transform.position);
 
             // Ropes follow the pointer freely; belts are held within MaxDistance of the part.
-            if (_IsRopeConnection || camAngle < MaxDistance)
+            if (_IsRopeConnection || distance < MaxDistance)
             {
                 ConnectableTempObject.transform.position = pos;
                 transform.position = _uiCamera.ScreenToWorldPoint(Input.mousePosition);
@@ -176,8 +173,7 @@ public class FeedbackConnectControl : MonoBehaviour
     /// </summary>
     public Vector3 LerpByDistance(Vector3 A, Vector3 B, float x)
     {
-        Vector3 P = x * Vector3.Normalize(B - A) + A;
-        return P;
+        return x * Vector3.Normalize(B - A) + A;
     }
 
     private void SetConnectableElementsColor(Color color)
