@@ -71,7 +71,7 @@ public class ToolBoxItem : UIDragDropItem {
         }
         if (cloneOnDrag)
         {
-            GameObject draggedItem = NGUITools.AddChild(transform.parent.gameObject, base.gameObject);
+            GameObject draggedItem = NGUITools.AddChild(transform.parent.gameObject, gameObject);
             draggedItem.transform.localPosition = transform.localPosition;
             draggedItem.transform.localRotation = transform.localRotation;
             draggedItem.transform.localScale = transform.localScale;
@@ -97,22 +97,20 @@ public class ToolBoxItem : UIDragDropItem {
             DragDropSurface surface = UICamera.hoveredObject.GetComponent<DragDropSurface>();
             if( surface != null ) {
                 GameObject gameZone = GameObject.Find( "GameZone" );
-                if( surface != null ) {
-                    // Each new part sits slightly nearer the camera than earlier ones so their
-                    // depths differ; e.g. 5 children gives Z -1.0005.
-                    float deviation = gameZone.transform.childCount * 0.0001f; 
-                    _gameElement = NGUITools.AddChild( gameZone.gameObject, prefab );
-                    _gameElement.transform.localScale = prefab.transform.localScale;
-                    _gameElement.layer = prefab.layer;
-                    _gameElement.transform.position = _gameCamera.ScreenToWorldPoint( Input.mousePosition );
-                    _gameElement.transform.localPosition = new Vector3( _gameElement.transform.localPosition.x, 
-                        _gameElement.transform.localPosition.y, -1f - deviation );
-                    // The entry's icon is hidden while the real part stands in for it under the
-                    // pointer.
-                    GetComponent<UI2DSprite>().enabled = false;
-                    _gameElement.GetComponent<BaseObject>().Press( true, true );
-                    _gameElement.GetComponent<BaseObject>().ToolBoxItem = this;
-                }
+                // Each new part sits slightly nearer the camera than earlier ones so their
+                // depths differ; e.g. 5 children gives Z -1.0005.
+                float deviation = gameZone.transform.childCount * 0.0001f; 
+                _gameElement = NGUITools.AddChild( gameZone, prefab );
+                _gameElement.transform.localScale = prefab.transform.localScale;
+                _gameElement.layer = prefab.layer;
+                _gameElement.transform.position = _gameCamera.ScreenToWorldPoint( Input.mousePosition );
+                _gameElement.transform.localPosition = new Vector3( _gameElement.transform.localPosition.x, 
+                    _gameElement.transform.localPosition.y, -1f - deviation );
+                // The entry's icon is hidden while the real part stands in for it under the
+                // pointer.
+                GetComponent<UI2DSprite>().enabled = false;
+                _gameElement.GetComponent<BaseObject>().Press( true, true );
+                _gameElement.GetComponent<BaseObject>().ToolBoxItem = this;
             }
         }
         base.OnDragDropMove(delta);
@@ -136,12 +134,12 @@ public class ToolBoxItem : UIDragDropItem {
         base.OnDragDropRelease(surface);
     }
 
-    public void MoveToToolbox( GameObject _element )
+    public void MoveToToolbox( GameObject element )
     {
         AudioManager.Instance.PlaySound("sfx_element_delete");
 
         // The part is stored first so Disable can be reached through it before it is destroyed.
-        _gameElement = _element;
+        _gameElement = element;
         gameObject.SetActive(true);
         GetComponent<UI2DSprite>().enabled = true;
         _gameElement.GetComponent<BaseObject>().FeedbackCntrol.Disable();

@@ -72,7 +72,6 @@ namespace UnityEngine
         internal List<Component> components = new List<Component>();
         internal bool active = true;
         public Transform transform { get; }
-        public GameObject gameObject => this;
         public int layer;
 
         public GameObject(string name, params Type[] types)
